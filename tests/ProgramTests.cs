@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -51,12 +52,17 @@ namespace GetWeatherChangeSplash.Tests
             WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
         }
 
+        // The program reads Splash_.png and icons/ from the working directory.
+        public ProgramTests()
+        {
+            Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
+        }
+
         static string Run(params string[] args)
         {
             StringWriter output = new StringWriter();
             Console.SetOut(output);
             Console.SetIn(new StringReader(""));
-            Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
             typeof(Arguments).Assembly.EntryPoint.Invoke(null, new object[] { args });
             return output.ToString();
         }
@@ -82,12 +88,44 @@ namespace GetWeatherChangeSplash.Tests
         [Fact]
         public void SaveWithoutStationSaysItIsMissing()
         {
-            File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "out.png"));
+            File.Delete("out.png");
 
             string output = Run("-s", "out.png");
 
             Assert.Contains("Parameter [-i] is missing", output);
             Assert.False(File.Exists("out.png"));
+        }
+
+        [Fact]
+        public void StationIsDrawnOntoTheTemplate()
+        {
+            File.Delete("splash.png");
+
+            string output = Run("-i", "6260", "-s", "splash.png");
+
+            Assert.Contains("Meetstation De Bilt".PadRight(40) + "6260  7.4  Zwaar bewolkt", output);
+            using (Bitmap image = new Bitmap("splash.png"))
+            {
+                Assert.Equal(new Size(480, 300), image.Size);
+                Assert.Equal(Color.FromArgb(240, 200, 60).ToArgb(), image.GetPixel(315, 140).ToArgb());
+                Assert.Equal(Color.FromArgb(20, 40, 80).ToArgb(), image.GetPixel(100, 100).ToArgb());
+                bool light = false;
+                for (int x = 300; x < 360; x++)
+                    for (int y = 230; y < 260; y++)
+                        light |= image.GetPixel(x, y).GetBrightness() > 0.8f;
+                Assert.True(light);
+            }
+        }
+
+        [Fact]
+        public void IconOutsideTheIconsFolderIsNotDrawn()
+        {
+            File.Delete("escaped.png");
+
+            string output = Run("-i", "6999", "-s", "escaped.png");
+
+            Assert.Contains("Icon not found in icons folder.", output);
+            Assert.False(File.Exists("escaped.png"));
         }
     }
 }
