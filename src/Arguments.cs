@@ -27,7 +27,8 @@ namespace GetWeatherChangeSplash
             {
                 // Splits into at most three parts: "-i=x" gives "", "i", "x"; "-l" gives "", "l";
                 // a bare value gives one part.
-                Parts = Spliter.Split(Element, 3);
+                Parts = Element.StartsWith("-") || Element.StartsWith("/")
+                    ? Spliter.Split(Element, 3) : new string[] { Element };
 
                 switch (Parts.Length)
                 {
