@@ -11,13 +11,13 @@ namespace GetWeatherChangeSplash
         public static List<Conditions> GetAllStations()
         {
             List<Conditions> Cities = new List<Conditions>();
-            XmlDocument routesDoc = new XmlDocument();
+            XmlDocument weatherDoc = new XmlDocument();
 
-            routesDoc.Load(string.Format("http://xml.buienradar.nl/"));
+            weatherDoc.Load(string.Format("http://xml.buienradar.nl/"));
 
-            XmlNodeList routedata = routesDoc.SelectNodes("//weerstations/weerstation");
+            XmlNodeList stationdata = weatherDoc.SelectNodes("//weerstations/weerstation");
 
-            foreach (XmlNode value in routedata)
+            foreach (XmlNode value in stationdata)
             {
                 Conditions city = new Conditions();
                 // A station lacking stationnaam or stationcode throws NullReferenceException.
@@ -32,16 +32,16 @@ namespace GetWeatherChangeSplash
         public static List<Conditions> GetForecast(string location)
         {
             List<Conditions> Cities = new List<Conditions>();
-            XmlDocument routesDoc = new XmlDocument();
+            XmlDocument weatherDoc = new XmlDocument();
 
-            routesDoc.Load(string.Format("http://xml.buienradar.nl/"));
+            weatherDoc.Load(string.Format("http://xml.buienradar.nl/"));
 
             // Matches on the weerstation id attribute, while Id below is filled from the
             // stationcode element.
-            XmlNodeList routedata =
-                       routesDoc.SelectNodes("//weerstations/weerstation[@id='" + location + "']");
+            XmlNodeList stationdata =
+                       weatherDoc.SelectNodes("//weerstations/weerstation[@id='" + location + "']");
 
-            foreach (XmlNode node in routedata)
+            foreach (XmlNode node in stationdata)
             {
                 Conditions city = new Conditions();
 
