@@ -13,7 +13,7 @@ namespace GetWeatherChangeSplash
             List<Conditions> Cities = new List<Conditions>();
             XmlDocument weatherDoc = new XmlDocument();
 
-            weatherDoc.Load(string.Format("http://xml.buienradar.nl/"));
+            weatherDoc.Load("http://xml.buienradar.nl/");
 
             XmlNodeList stationdata = weatherDoc.SelectNodes("//weerstations/weerstation");
 
@@ -34,7 +34,7 @@ namespace GetWeatherChangeSplash
             List<Conditions> Cities = new List<Conditions>();
             XmlDocument weatherDoc = new XmlDocument();
 
-            weatherDoc.Load(string.Format("http://xml.buienradar.nl/"));
+            weatherDoc.Load("http://xml.buienradar.nl/");
 
             // Matches on the weerstation id attribute, while Id below is filled from the
             // stationcode element.
