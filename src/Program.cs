@@ -76,11 +76,9 @@ namespace GetWeatherChangeSplash
             {
                 FileStream fs = new FileStream("Splash_.png", FileMode.Open, FileAccess.Read);
                 Image image = Image.FromStream(fs);
-                fs.Close();
 
                 FileStream fs2 = new FileStream(GetIconPath(conditionicon), FileMode.Open, FileAccess.Read);
                 Image iconimage = Image.FromStream(fs2);
-                fs2.Close();
 
                 // Bitmap(image) gives a 32bpp ARGB copy, which Graphics.FromImage can draw on
                 // whatever the template's pixel format.
@@ -95,8 +93,13 @@ namespace GetWeatherChangeSplash
 
                 // Saved in the template's format, whatever extension the save path has.
                 img.Save(savelocation, image.RawFormat);
+                g.Dispose();
+                fnt.Dispose();
+                iconimage.Dispose();
+                fs2.Close();
                 image.Dispose();
                 img.Dispose();
+                fs.Close();
             }
             catch (FileNotFoundException ex)
             {
